@@ -90,13 +90,13 @@ internal class Launcher : Form
         {
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
-        catch (System.Exception exception)
+        catch (Exception exception)
         {
             MessageBox.Show("Не удалось открыть браузер: " + exception.Message, Text);
         }
     }
 
-    private void StartGame(object sender, System.EventArgs args)
+    private void StartGame(object sender, EventArgs args)
     {
         string folder = AppDomain.CurrentDomain.BaseDirectory;
         string game = Path.Combine(folder, "GameStart.exe");
@@ -121,7 +121,7 @@ internal class Launcher : Form
             });
             status.Text = "Команда запуска отправлена. Дождитесь окна игры.";
         }
-        catch (System.Exception exception)
+        catch (Exception exception)
         {
             status.Text = "Запуск не выполнен.";
             MessageBox.Show(exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -149,7 +149,7 @@ internal class Launcher : Form
             artwork.Dispose();
     }
 
-    [System.STAThread]
+    [STAThread]
     private static void Main()
     {
         Application.EnableVisualStyles();
